@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+
+namespace SuperCoolApp
+{
+    class Ball
+    {
+        public Vector2 Position, Velocity;
+        public float Radius;
+        public ConsoleColor Color;
+        public char? Character;
+
+        public Ball(Vector2 Position, Vector2 Velocity, float Radius, ConsoleColor Color, char? Character)
+        {
+            this.Position = Position;
+            this.Velocity = Velocity;
+            this.Radius = Radius;
+            this.Color = Color;
+            this.Character = Character;
+        }
+
+        public virtual void Update()
+        {
+            Position += Velocity * (1 / Radius);
+
+            if (Position.X - Radius < 0)
+                Velocity.X = Math.Abs(Velocity.X);
+            else if (Position.X + Radius > 80)
+                Velocity.X = -Math.Abs(Velocity.X);
+
+            if (Position.Y - Radius < 0)
+                Velocity.Y = Math.Abs(Velocity.Y);
+            else if (Position.Y + Radius > 25)
+                Velocity.Y = -Math.Abs(Velocity.Y);
+        }
+
+        public void Draw(Screen screen)
+        {
+            if (Character != null)
+            {
+                Vector2 v1 = new Vector2();
+                Vector2 v2 = new Vector2();
+                Vector2 v3 = new Vector2();
+                v1.X = Position.X;
+                v1.Y = Position.Y;
+
+                v2.X = Position.X + 15;
+                v2.Y = Position.Y + 5;
+
+                v3.X = Position.X - 5;
+                v3.Y = Position.Y + 10;
+
+                screen.DrawTriangle(v1, v2, v3, '*', ConsoleColor.DarkGreen, ConsoleColor.DarkBlue);
+            }
+            else
+                screen.DrawCircle(Position, Radius, null, null, Color);
+        }
+
+    }
+
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            Screen screen = new Screen(79, 24, new Vector2(79,24) / 2, new Vector2(79,24));
+
+            List<Ball> balls = new List<Ball>();
+            Random random = new Random(DateTime.Now.Millisecond);
+
+            for (int i = 0; i < 10; i++)
+            {
+                float radius = (float)(random.NextDouble() * 3) + 1;
+                Vector2 position = new Vector2((float)random.NextDouble() * (screen.ViewportSize.X - radius * 2) + radius, (float)random.NextDouble() * (screen.ViewportSize.Y - radius * 2) + radius);
+                Vector2 velocity = Vector2.Normalize(new Vector2((float)random.NextDouble() * 2 - 1, (float)random.NextDouble() * 2 - 1));
+                float speed = (float)random.NextDouble() + 0.5f;
+                Vector2 v = velocity * speed;
+                ConsoleColor consoleColor = (ConsoleColor)random.Next(1, 15);
+                bool isSuper = random.NextDouble() > 0.75;
+
+                if (i == 0)
+                {
+                    balls.Add(new SuperBall(position, v, radius, consoleColor, isSuper ? 'O' : (char?)null));
+                }
+                else
+                {
+                    balls.Add(new Ball(position, v, radius, consoleColor, isSuper ? 'O' : (char?)null));
+                }
+            }
+            while (true)
+            {
+                foreach (var ball in balls)
+                {
+                    ball.Update();
+                }
+                foreach (var ball in balls)
+                {
+                    ball.Draw(screen);
+                }
+                screen.Render();
+            }
+        }
+    }
+}
