@@ -67,7 +67,7 @@ namespace SuperCoolApp.Tests
             string frame = Render(screen);
 
             Assert.Equal(79 * 24, frame.Length);
-            Assert.Equal('*', frame[6 * 79 + 40]);
+            Assert.Equal('O', frame[6 * 79 + 40]);
             Assert.Equal(' ', frame[10 * 79 + 13]);
         }
 
@@ -104,7 +104,7 @@ namespace SuperCoolApp.Tests
         }
 
         [Fact]
-        public void BallDrawsACircleOrTheStarTriangle()
+        public void BallDrawsAFilledCircleOrACircleOfItsCharacter()
         {
             Screen screen = MainScreen();
 
@@ -114,10 +114,11 @@ namespace SuperCoolApp.Tests
             Assert.Equal(ConsoleColor.Cyan, Background(11, 10));
             Assert.Equal(' ', Char(11, 10));
             Assert.Equal(ConsoleColor.Black, Background(13, 10));
-            Assert.Equal('*', Char(43, 10));
-            Assert.Equal(ConsoleColor.DarkGreen, Cell<ConsoleColor>(43, 10, "ForegroundColor"));
-            Assert.Equal(ConsoleColor.DarkBlue, Background(43, 10));
-            Assert.Equal(' ', Char(50, 5));
+            Assert.Equal('O', Char(41, 5));
+            Assert.Equal(ConsoleColor.Cyan, Cell<ConsoleColor>(41, 5, "ForegroundColor"));
+            Assert.Equal(ConsoleColor.Black, Background(41, 5));
+            Assert.Equal(' ', Char(43, 5));
+            Assert.Equal(' ', Char(43, 10));
         }
 
         [Fact]

@@ -37,21 +37,7 @@ namespace SuperCoolApp
         public void Draw(Screen screen)
         {
             if (Character != null)
-            {
-                Vector2 v1 = new Vector2();
-                Vector2 v2 = new Vector2();
-                Vector2 v3 = new Vector2();
-                v1.X = Position.X;
-                v1.Y = Position.Y;
-
-                v2.X = Position.X + 15;
-                v2.Y = Position.Y + 5;
-
-                v3.X = Position.X - 5;
-                v3.Y = Position.Y + 10;
-
-                screen.DrawTriangle(v1, v2, v3, '*', ConsoleColor.DarkGreen, ConsoleColor.DarkBlue);
-            }
+                screen.DrawCircle(Position, Radius, Character, Color);
             else
                 screen.DrawCircle(Position, Radius, null, null, Color);
         }
