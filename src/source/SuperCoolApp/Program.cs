@@ -57,19 +57,19 @@ namespace SuperCoolApp
             {
                 float radius = (float)(random.NextDouble() * 3) + 1;
                 Vector2 position = new Vector2((float)random.NextDouble() * (screen.ViewportSize.X - radius * 2) + radius, (float)random.NextDouble() * (screen.ViewportSize.Y - radius * 2) + radius);
-                Vector2 velocity = Vector2.Normalize(new Vector2((float)random.NextDouble() * 2 - 1, (float)random.NextDouble() * 2 - 1));
+                Vector2 direction = Vector2.Normalize(new Vector2((float)random.NextDouble() * 2 - 1, (float)random.NextDouble() * 2 - 1));
                 float speed = (float)random.NextDouble() + 0.5f;
-                Vector2 v = velocity * speed;
+                Vector2 velocity = direction * speed;
                 ConsoleColor consoleColor = (ConsoleColor)random.Next(1, 15);
                 bool isSuper = random.NextDouble() > 0.75;
 
                 if (i == 0)
                 {
-                    balls.Add(new SuperBall(position, v, radius, consoleColor, isSuper ? 'O' : (char?)null));
+                    balls.Add(new SuperBall(position, velocity, radius, consoleColor, isSuper ? 'O' : (char?)null));
                 }
                 else
                 {
-                    balls.Add(new Ball(position, v, radius, consoleColor, isSuper ? 'O' : (char?)null));
+                    balls.Add(new Ball(position, velocity, radius, consoleColor, isSuper ? 'O' : (char?)null));
                 }
             }
             while (true)
