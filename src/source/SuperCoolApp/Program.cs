@@ -61,15 +61,15 @@ namespace SuperCoolApp
                 float speed = (float)random.NextDouble() + 0.5f;
                 Vector2 velocity = direction * speed;
                 ConsoleColor consoleColor = (ConsoleColor)random.Next(1, 15);
-                bool isSuper = random.NextDouble() > 0.75;
+                bool hasCharacter = random.NextDouble() > 0.75;
 
                 if (i == 0)
                 {
-                    balls.Add(new SuperBall(position, velocity, radius, consoleColor, isSuper ? 'O' : (char?)null));
+                    balls.Add(new SuperBall(position, velocity, radius, consoleColor, hasCharacter ? 'O' : (char?)null));
                 }
                 else
                 {
-                    balls.Add(new Ball(position, velocity, radius, consoleColor, isSuper ? 'O' : (char?)null));
+                    balls.Add(new Ball(position, velocity, radius, consoleColor, hasCharacter ? 'O' : (char?)null));
                 }
             }
             while (true)
